@@ -16,12 +16,12 @@ namespace TxtDatasetProcessing
         /// <returns>name of the class</returns>
         static string getClassName(string dir)
         {
-            // Scans back to the last backslash, so ".\in\Talk" gives "Talk"; index 0 is never
-            // tested, so the loop ends at 0 when no separator is found.
+            // Scans back to the last directory separator, so ".\in\Talk" gives "Talk"; index 0 is
+            // never tested, so the loop ends at 0 when no separator is found.
             int i = dir.Length-1;
             for (; i > 0; i--)
             {
-                if(dir[i] == '\\')
+                if(dir[i] == Path.DirectorySeparatorChar)
                 {
                     break;
                 }
