@@ -76,9 +76,8 @@ namespace TxtDatasetProcessing
                             flag = true;
                         }
                     }
-                    // Two separators in a row leave cache empty, so unless the stopword list holds
-                    // an empty line, an empty token plus a space is appended.
-                    if (!flag)
+                    // Two separators in a row leave cache empty; an empty token is not appended.
+                    if (!flag && cache != "")
                     {
                         // Every kept token is followed by one space, which is the only delimiter
                         // runBagOfWord splits on.
