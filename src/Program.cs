@@ -101,9 +101,7 @@ namespace TxtDatasetProcessing
         static FileInfo[] getFiles(string path)
         {
             DirectoryInfo folder = new DirectoryInfo(path);
-            FileInfo[] files = folder.GetFiles("*.txt");
-
-            return files;
+            return folder.GetFiles("*.txt");
         }
         /// <summary>
         /// get the 1 file as input -> read -> remove stopwords -> result return.
