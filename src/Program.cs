@@ -64,7 +64,7 @@ namespace TxtDatasetProcessing
             {
                 if (checkCharecter(inline[i]))
                 {
-                    cache += inline[i].ToString();
+                    cache += inline[i];
                 }
                 else
                 {
@@ -168,7 +168,7 @@ namespace TxtDatasetProcessing
                 }
                 else
                 {
-                    cache += input[i].ToString();
+                    cache += input[i];
                 }
             }
             name = name.Remove(name.Length - 3);
