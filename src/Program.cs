@@ -267,7 +267,7 @@ namespace TxtDatasetProcessing
             if (!Directory.Exists(".\\Dictionary"))
                 Directory.CreateDirectory(".\\Dictionary");
             //doc stopword
-            string dir = ".\\\\data\\stopword.txt";
+            string dir = ".\\data\\stopword.txt";
             if (File.Exists(dir))
             {
                 string[] StopWord = File.ReadAllLines(dir);
